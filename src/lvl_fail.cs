@@ -47,6 +47,11 @@ public class lvl_fail : MonoBehaviour
 
     void levelclear_call()
     {
+        guimanager_call.clear_();
+    }
 
+    void Change_color()
+    {
+        getobject.GetComponent<Renderer>().material = chngeto_red;
     }
 }
