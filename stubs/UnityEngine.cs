@@ -217,7 +217,7 @@ namespace UnityEngine
                     Call(script, "Start");
                 }
             foreach (var script in Active())
-                if (script.gameObject.activeSelf && script.started)
+                if (script.gameObject.activeSelf)
                     Call(script, "Update");
             foreach (var due in invokes.Where(i => i.due <= Time.time).ToList())
             {
