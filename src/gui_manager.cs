@@ -160,7 +160,7 @@ public class gui_manager : MonoBehaviour {
 		// show "00:00".
 		minutes = (int)time / 60;
 		seconds = (int)time % 60;
-		clock.text = string.Format("{0:00}" + ":" + "{1:00}", minutes, seconds);
+		clock.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 
         // TIMER
 		if(timerStart){
